@@ -18,15 +18,15 @@ namespace XLua.CSObjectWrap
         public static void __Register(IntPtr L)
         {
             ObjectTranslator objectTranslator = ObjectTranslatorPool.Instance.Find(L);
-            Type typeFromHandle = typeof(ShortcutExtensions46);
+            Type type = typeof(ShortcutExtensions46);
             // Zero method, getter, setter and event counts mean Lua objects of this type get no
             // instance members.
-            Utils.BeginObjectRegister(typeFromHandle, L, objectTranslator, 0, 0, 0, 0, -1);
-            Utils.EndObjectRegister(typeFromHandle, L, objectTranslator, null, null, null, null, null);
+            Utils.BeginObjectRegister(type, L, objectTranslator, 0, 0, 0, 0, -1);
+            Utils.EndObjectRegister(type, L, objectTranslator, null, null, null, null, null);
             // The count of 1 is the constructor slot; with zero functions, getters and setters the
             // class table offers nothing callable.
-            Utils.BeginClassRegister(typeFromHandle, L, new XLua.LuaDLL.lua_CSFunction(__CreateInstance), 1, 0, 0);
-            Utils.EndClassRegister(typeFromHandle, L, objectTranslator);
+            Utils.BeginClassRegister(type, L, new XLua.LuaDLL.lua_CSFunction(__CreateInstance), 1, 0, 0);
+            Utils.EndClassRegister(type, L, objectTranslator);
         }
 
         [MonoPInvokeCallback(typeof(XLua.LuaDLL.lua_CSFunction))]
