@@ -11,10 +11,6 @@ namespace XLua.CSObjectWrap
     /// </summary>
     public class DGTweeningShortcutExtensions43Wrap
     {
-        public DGTweeningShortcutExtensions43Wrap()
-        {
-        }
-
         public static void __Register(IntPtr L)
         {
             ObjectTranslator objectTranslator = ObjectTranslatorPool.Instance.Find(L);

@@ -11,10 +11,6 @@ namespace XLua.CSObjectWrap
     /// </summary>
     public class DGTweeningShortcutExtensions46Wrap
     {
-        public DGTweeningShortcutExtensions46Wrap()
-        {
-        }
-
         public static void __Register(IntPtr L)
         {
             ObjectTranslator objectTranslator = ObjectTranslatorPool.Instance.Find(L);
